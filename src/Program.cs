@@ -124,7 +124,7 @@ namespace AudioSync
             hires_src.Text = Settings.Default.hires_src;
             InFlac = Settings.Default.InFlac;
             InDsf = Settings.Default.InDsf;
-            InWv = Settings.Default.InFlac;
+            InWv = Settings.Default.InWv;
             CopyLossy = Settings.Default.CopyLossy;
             CopyDsf = Settings.Default.CopyDsf;
             HR_LTD = Settings.Default.HR_LTD;
@@ -144,7 +144,7 @@ namespace AudioSync
         private void embedcompareflac(string inputforlder, string outputforlder)
         {
             //埋め込みのオーデォィオディレクトリが無い場合、スキップさせる
-            string[] dstDirs = Directory.GetDirectories(outputforlder, " * ", SearchOption.AllDirectories);
+            string[] dstDirs = Directory.GetDirectories(outputforlder, "*", SearchOption.AllDirectories);
             foreach (string dstd in dstDirs)
             {
                 var dstfiles = Directory.EnumerateFiles(dstd, "*.flac");
@@ -172,7 +172,7 @@ namespace AudioSync
             // succeeded.
             string arg2 = "&";
             string arg3 = encoderpath + "metaflac.exe --remove --block-type=PICTURE --dont-use-padding " + Path.Combine(flacfolder, "*.flac").WQuotes();  //カバーアート削除用コマンド作成
-            string arg1 = encoderpath + "metaflac.exe --import-picture-from=" + Path.Combine(coverfolder, "Folder.jpg").WQuotes() + " " + Path.Combine(flacfolder, "*.flac").WQuotes();  //カバーアート挿入コマンド作成
+            string arg1 = "encoder\\metaflac.exe --import-picture-from=" + Path.Combine(coverfolder, "Folder.jpg").WQuotes() + " " + Path.Combine(flacfolder, "*.flac").WQuotes();  //カバーアート挿入コマンド作成
             Process p = new Process();
             p.StartInfo.FileName = "cmd.exe";
             p.StartInfo.Arguments = arg3 + arg2 + arg1;
@@ -1073,9 +1073,9 @@ namespace AudioSync
 
 
         /// <summary>
-        /// The downloaded text is compared with Application.ProductVersion as a plain string. Any
-        /// difference, a trailing line break included, leads to the download prompt. The download
-        /// runs off the UI thread, and the code after await runs on it again.
+        /// The downloaded text, trimmed of white space and line breaks, is compared with
+        /// Application.ProductVersion as a plain string. Any difference leads to the download
+        /// prompt. The download runs off the UI thread, and the code after await runs on it again.
         /// </summary>
         private async void 新バージョンの確認ToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -1085,13 +1085,13 @@ namespace AudioSync
             await Task.Run(() =>
             {
                 System.Net.WebClient webClient = new System.Net.WebClient();
-                Stream getstream = webClient.OpenRead("https://updates.example/AudioSync.txt");
+                Stream getstream = webClient.OpenRead(Settings.Default.update_url);
                 StreamReader reader = new StreamReader(getstream);
                 newversion = reader.ReadToEnd();
                 getstream.Close();
                 webClient.Dispose();
             });
-            if (Application.ProductVersion != newversion)
+            if (Application.ProductVersion != newversion.Trim())
             {
                 progressBar1.Style = ProgressBarStyle.Continuous;
                 progressBar1.MarqueeAnimationSpeed = 0;
@@ -1583,7 +1583,7 @@ namespace AudioSync
                 });
                 System.Media.SystemSounds.Asterisk.Play();
                 TaskbarManager.Instance.SetProgressState(TaskbarProgressBarState.NoProgress);
-                progressBar1.Value = 100;
+                progressBar1.Value = progressBar1.Maximum;
                 progressBar1.Value = 0;
                 System.Windows.Forms.MessageBox.Show(Resources.msgbox6);
             }
