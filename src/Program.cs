@@ -1423,7 +1423,7 @@ namespace AudioSync
                         {
                             Directory.CreateDirectory(Path.GetDirectoryName(copy_src2hires[i]));
                             string sourcefile = copy_src2hires[i].ReplaceFirst(hires_src.Text, src.Text);
-                            File.Copy(sourcefile, copy_src2hires[i]);
+                            File.Copy(sourcefile, copy_src2hires[i], true);
                             current++;
                             progress.Report(current);
                         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -17,6 +18,7 @@ namespace AudioSync.Tests
     static class Ui
     {
         public static readonly string Stubs;
+        private static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
         private static System.Windows.Forms.Timer timer;
         private static Action<Form> handler;
 
@@ -30,17 +32,35 @@ namespace AudioSync.Tests
             Stubs = Path.Combine(dir, "stubs");
             Environment.CurrentDirectory = Stubs;
             Environment.SetEnvironmentVariable("PATH", Stubs + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+            var thread = new Thread(() =>
+            {
+                // As Application.Run in Main does, so that the window's awaits resume here.
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                // The neutral language, whatever LANG says, so that the tests read Japanese texts.
+                Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("ja-JP");
+                foreach (Action action in work.GetConsumingEnumerable())
+                {
+                    action();
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
         }
 
+        /// <summary>
+        /// Runs body on the one UI thread that all tests share: Mono's WindowsFormsSynchronizationContext
+        /// posts to a control of the first thread that made one, so the awaits in the window
+        /// resume only while that thread lives.
+        /// </summary>
         public static void Run(Action body)
         {
             Exception failure = null;
-            var thread = new Thread(() =>
+            var finished = new ManualResetEventSlim();
+            work.Add(() =>
             {
                 try
                 {
-                    // As Application.Run in Main does, so that the window's awaits resume here.
-                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                     body();
                 }
                 catch (Exception e)
@@ -58,11 +78,10 @@ namespace AudioSync.Tests
                     {
                         f.Dispose();
                     }
+                    finished.Set();
                 }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            finished.Wait();
             if (failure != null)
             {
                 ExceptionDispatchInfo.Capture(failure).Throw();
