@@ -111,21 +111,25 @@ namespace AudioSync.Tests
         public static List<String> Answer(Func<Form, DialogResult> answer)
         {
             var seen = new List<String>();
+            var answered = new HashSet<Form>();
             handler = f =>
             {
+                if (!answered.Add(f))
+                {
+                    return;
+                }
                 FieldInfo message = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 seen.Add(message != null ? (String)message.GetValue(f) : String.Join("|", f.Controls.Cast<Control>().Select(c => c.Text).Reverse()));
                 f.DialogResult = answer(f);
             };
             if (timer == null)
             {
-                var answered = new HashSet<Form>();
                 timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (s, e) =>
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     {
-                        if (f.Modal && f.Visible && answered.Add(f))
+                        if (f.Modal && f.Visible)
                         {
                             handler(f);
                         }
