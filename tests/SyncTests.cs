@@ -191,6 +191,21 @@ namespace AudioSync.Tests
         }
 
         [Fact]
+        public void AFailedApplyIsReportedAndSyncIsEnabledAgain()
+        {
+            Ui.Make(Path.Combine(src, "A", "x.mp3"));
+            File.WriteAllText(Path.Combine(dst, "A"), "a file where the folder belongs");
+            Ui.Run(() =>
+            {
+                var window = Ui.Open(src, dst, hires);
+                AudioSync.CopyLossy = true;
+                var seen = Ui.Sync(window, DialogResult.Yes);
+                Assert.StartsWith(Resources.msgbox_error, seen[1]);
+                Assert.Equal(0, Ui.Get<ListView>(window, "listview_dst").Items.Count);
+            });
+        }
+
+        [Fact]
         public void MissingInputsAndFoldersAreReported()
         {
             Ui.Run(() =>

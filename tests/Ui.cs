@@ -12,8 +12,8 @@ using System.Windows.Forms;
 namespace AudioSync.Tests
 {
     /// <summary>
-    /// Drives the real windows on an STA thread of their own, as Main does, with stubs/ as the
-    /// current directory and on PATH, as the README's start command runs the program.
+    /// Drives the real windows on one STA thread, as Main does, with stubs/ as the current
+    /// directory and on PATH, as the README's start command runs the program.
     /// </summary>
     static class Ui
     {
@@ -49,9 +49,8 @@ namespace AudioSync.Tests
         }
 
         /// <summary>
-        /// Runs body on the one UI thread that all tests share: Mono's WindowsFormsSynchronizationContext
-        /// posts to a control of the first thread that made one, so the awaits in the window
-        /// resume only while that thread lives.
+        /// Runs body on the one UI thread that all tests share: under Mono, the window's awaits
+        /// did not resume on a second UI thread once the first had ended (seen here).
         /// </summary>
         public static void Run(Action body)
         {
