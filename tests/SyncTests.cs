@@ -168,11 +168,15 @@ namespace AudioSync.Tests
                 Ui.Format(2);
                 var seen = Ui.Sync(window, DialogResult.Yes);
                 Assert.Contains("|追加: 2|", seen[0]);
+                Ui.Format(0);
+                Ui.Sync(window, DialogResult.Yes);
             });
             String hi = Path.Combine(dst, "hi.flac");
             Assert.Equal("48000", Ui.Probe(hi, "sample_rate"));
             Assert.Equal("s16", Ui.Probe(hi, "sample_fmt"));
             Assert.Equal(File.ReadAllBytes(cd), File.ReadAllBytes(Path.Combine(dst, "cd.flac")));
+            Assert.Equal("48000", Ui.Probe(Path.Combine(dst, "hi.m4a"), "sample_rate"));
+            Assert.Equal("44100", Ui.Probe(Path.Combine(dst, "cd.m4a"), "sample_rate"));
         }
 
         [Fact]
