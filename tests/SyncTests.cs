@@ -205,7 +205,7 @@ namespace AudioSync.Tests
                 AudioSync.CopyLossy = true;
                 var seen = Ui.Sync(window, DialogResult.Yes);
                 Assert.StartsWith(Resources.msgbox_error, seen[1]);
-                Assert.Equal(0, Ui.Get<ListView>(window, "listview_dst").Items.Count);
+                Assert.Empty(Ui.Get<ListView>(window, "listview_dst").Items);
             });
         }
 
