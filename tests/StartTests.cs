@@ -1,5 +1,6 @@
+using System;
+using System.Linq;
 using System.Windows.Forms;
-using AudioSync.Properties;
 using Xunit;
 
 namespace AudioSync.Tests
@@ -7,31 +8,32 @@ namespace AudioSync.Tests
     public class StartTests
     {
         [Fact]
-        public void WindowShowsTheSavedFoldersAndOptions()
+        public void FoldersAndOptionsSetBeforeARestartAreBack()
         {
-            Settings.Default.src = "/music";
-            Settings.Default.dst = "/player";
-            Settings.Default.hires_src = "/hires";
-            Settings.Default.InFlac = false;
-            Settings.Default.InWv = true;
-            Settings.Default.opt_format_index = 3;
-            Settings.Default.optextension = ".mp3";
-            Settings.Default.freq_limit = 44100;
-            Ui.Run(() =>
+            String home = Ui.NewDir();
+            Ui.Start(home, (window, _) => (String)window.Invoke(new Func<String>(() =>
             {
-                var window = new AudioSync();
-                window.Show();
-                Assert.Equal("/music", Ui.Get<TextBox>(window, "src").Text);
-                Assert.Equal("/player", Ui.Get<TextBox>(window, "dst").Text);
-                Assert.Equal("/hires", Ui.Get<TextBox>(window, "hires_src").Text);
-                Assert.False(AudioSync.InFlac);
-                Assert.True(AudioSync.InWv);
-                Assert.Equal(3, AudioSync.opt_format_index);
-                Assert.Equal(".mp3", AudioSync.optextension);
-                Assert.Equal(44100u, AudioSync.freq_limit);
-                Assert.Equal("/c encoder\\qaac64.exe -V 127 ", AudioSync.qaaccmd);
-            });
-            Settings.Default.Reset();
+                Ui.Get<TextBox>(window, "src").Text = "/music";
+                Ui.Get<TextBox>(window, "dst").Text = "/player";
+                Ui.Get<TextBox>(window, "hires_src").Text = "/hires";
+                Ui.Click(window, "configue");
+                Form form = window.OwnedForms.OfType<Configue>().Single();
+                Ui.Get<CheckBox>(form, "chk_InFlac").Checked = false;
+                Ui.Get<CheckBox>(form, "chk_InWv").Checked = true;
+                Ui.Get<ComboBox>(form, "format").SelectedIndex = 3;
+                Ui.Get<ComboBox>(form, "freq_limit").SelectedItem = "44100";
+                Ui.Click(form, "ok");
+                window.Close();
+                return "";
+            })));
+            String seen = Ui.Start(home, (window, _) => (String)window.Invoke(new Func<String>(() =>
+            {
+                String values = String.Join("|", Ui.Get<TextBox>(window, "src").Text, Ui.Get<TextBox>(window, "dst").Text, Ui.Get<TextBox>(window, "hires_src").Text,
+                    AudioSync.InFlac, AudioSync.InWv, AudioSync.opt_format_index, AudioSync.optextension, AudioSync.freq_limit, AudioSync.qaaccmd);
+                window.Close();
+                return values;
+            })));
+            Assert.Equal("/music|/player|/hires|False|True|3|.mp3|44100|/c encoder\\qaac64.exe -V 127 ", seen);
         }
     }
 }

@@ -87,6 +87,84 @@ namespace AudioSync.Tests
             }
         }
 
+        /// <summary>
+        /// Starts AudioSync.exe's Main as the start command does, in an AppDomain of its own, so
+        /// that the settings provider reads the program's own .config (in the test host it reads
+        /// none) and keeps user.config under dataHome. On a thread of that domain, script gets
+        /// Main's window and argument; what it returns comes back here, and the domain ends.
+        /// </summary>
+        public static String Start(String dataHome, Func<AudioSync, String, String> script, String argument = null)
+        {
+            String before = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            String exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AudioSync.exe");
+            AppDomain domain = AppDomain.CreateDomain("AudioSync", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = exe + ".config" });
+            try
+            {
+                domain.SetData("script", script);
+                domain.SetData("argument", argument);
+                domain.DoCallBack(RunScript);
+                var main = new Thread(() => domain.ExecuteAssembly(exe));
+                main.SetApartmentState(ApartmentState.STA);
+                main.Start();
+                var clock = Stopwatch.StartNew();
+                while (domain.GetData("result") == null && clock.Elapsed.TotalSeconds < 300)
+                {
+                    Thread.Sleep(100);
+                }
+                return (String)domain.GetData("result");
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", before);
+            }
+        }
+
+        private static void RunScript()
+        {
+            var script = (Func<AudioSync, String, String>)AppDomain.CurrentDomain.GetData("script");
+            String argument = (String)AppDomain.CurrentDomain.GetData("argument");
+            var thread = new Thread(() =>
+            {
+                String result;
+                try
+                {
+                    result = script(Window(null), argument);
+                }
+                catch (Exception e)
+                {
+                    result = e.ToString();
+                }
+                AppDomain.CurrentDomain.SetData("result", result);
+            });
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        /// <summary>Waits, off the windows' threads, for a shown AudioSync window other than other.</summary>
+        public static AudioSync Window(AudioSync other)
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < 120)
+            {
+                try
+                {
+                    AudioSync next = Application.OpenForms.OfType<AudioSync>().FirstOrDefault(f => f != other && f.Visible && f.IsHandleCreated);
+                    if (next != null)
+                    {
+                        return next;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The list changed while it was read; read it again.
+                }
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException("no AudioSync window");
+        }
+
         /// <summary>Pumps the message loop until done() holds.</summary>
         public static void WaitFor(Func<bool> done, int seconds = 120)
         {
