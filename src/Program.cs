@@ -1525,12 +1525,12 @@ namespace AudioSync
         }
 
         /// <summary>
-        /// Allows only one settings window; a second click brings the open one forward. This relies
-        /// on Configue being the only owned form.
+        /// Allows only one settings window; a second click brings the open one forward. Other
+        /// owned forms (Mono keeps a hidden one after each message box) are passed over.
         /// </summary>
         private void configue_Click(object sender, EventArgs e)
         {
-            if (OwnedForms.Length == 0)
+            if (!OwnedForms.OfType<Configue>().Any())
             {
                 var fg = new Configue();
                 AddOwnedForm(fg);
@@ -1538,7 +1538,7 @@ namespace AudioSync
             }
             else
             {
-                OwnedForms[0].Activate();
+                OwnedForms.OfType<Configue>().First().Activate();
             }
         }
         private void opd_hires_Click(object sender, EventArgs e)

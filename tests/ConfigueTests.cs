@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Windows.Forms;
 using AudioSync.Properties;
 using Xunit;
@@ -36,6 +38,22 @@ namespace AudioSync.Tests
                 Assert.Equal("/c encoder\\qaac64.exe -A ", Settings.Default.qaaccmd);
             });
             Settings.Default.Reset();
+        }
+
+        [Fact]
+        public void OneWindowOpensAfterAMessageInTheStartedProgram()
+        {
+            String open = Ui.Start(Ui.NewDir(), (window, _) => (String)window.Invoke(new Func<String>(() =>
+            {
+                Ui.Answer(f => DialogResult.OK);
+                Ui.Click(window, "INFOToolStripMenuItem");
+                Ui.Click(window, "configue");
+                Ui.Click(window, "configue");
+                String count = window.OwnedForms.OfType<Configue>().Count(f => f.Visible).ToString();
+                window.Close();
+                return count;
+            })));
+            Assert.Equal("1", open);
         }
 
         [Fact]
