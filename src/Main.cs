@@ -13,6 +13,7 @@ namespace AudioSync
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Application.Run(new AudioSync());
         }
     }

@@ -114,11 +114,13 @@ namespace AudioSync
         }
 
         /// <summary>
-        /// Copies the persisted options into the statics that the planners read.
+        /// Copies the persisted options into the statics that the planners read. First it installs
+        /// this window's FormSynchronizationContext, so that its awaits resume on its own thread.
         /// </summary>
         private void AudioSync_Load(object sender, System.EventArgs e)
         {
 
+            SynchronizationContext.SetSynchronizationContext(new FormSynchronizationContext(this));
             src.Text = Settings.Default.src;
             dst.Text = Settings.Default.dst;
             hires_src.Text = Settings.Default.hires_src;

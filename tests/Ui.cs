@@ -34,8 +34,6 @@ namespace AudioSync.Tests
             Environment.SetEnvironmentVariable("PATH", Stubs + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
             var thread = new Thread(() =>
             {
-                // As Application.Run in Main does, so that the window's awaits resume here.
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 // The neutral language, whatever LANG says, so that the tests read Japanese texts.
                 Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("ja-JP");
                 foreach (Action action in work.GetConsumingEnumerable())
@@ -49,8 +47,7 @@ namespace AudioSync.Tests
         }
 
         /// <summary>
-        /// Runs body on the one UI thread that all tests share: under Mono, the window's awaits
-        /// did not resume on a second UI thread once the first had ended (seen here).
+        /// Runs body on the one UI thread that all tests share, and disposes the windows it left.
         /// </summary>
         public static void Run(Action body)
         {

@@ -1,9 +1,7 @@
 using System;
-using System.Globalization;
-using System.Linq;
+using System.IO;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using AudioSync.Properties;
 using Xunit;
@@ -32,9 +30,7 @@ namespace AudioSync.Tests
         private static AudioSync Switch(AudioSync window, String item)
         {
             window.Invoke(new Action(() => Ui.Click(window, item)));
-            AudioSync next = null;
-            Ui.WaitFor(() => (next = Application.OpenForms.OfType<AudioSync>().FirstOrDefault(f => f != window && f.Visible)) != null);
-            return next;
+            return Ui.Window(window);
         }
 
         private static String Texts(AudioSync window)
@@ -43,28 +39,32 @@ namespace AudioSync.Tests
         }
 
         [Fact]
-        public void LanguageMenuRestartsTheWindowInThatLanguage()
+        public void LanguageMenuRestartsTheWindowInThatLanguageWhereSyncRuns()
         {
-            try
+            String root = Ui.NewDir();
+            Ui.Make(Path.Combine(root, "src", "album", "a.flac"));
+            Directory.CreateDirectory(Path.Combine(root, "dst"));
+            String seen = Ui.Start(Ui.NewDir(), (window, dir) =>
             {
-                Ui.Run(() =>
+                var english = Switch(window, "英語ToolStripMenuItem");
+                String texts = Texts(english) + (String)english.Invoke(new Func<String>(() =>
                 {
-                    var english = Switch(Ui.Open(), "英語ToolStripMenuItem");
-                    Assert.Equal("Run|Source", Texts(english));
-                    english.Invoke(new Action(() => Ui.Click(english, "configue")));
-                    Assert.Equal("Settings", (String)english.Invoke(new Func<String>(() => english.OwnedForms[0].Text)));
-                    var chinese = Switch(english, "简体中文ToolStripMenuItem");
-                    Assert.Equal("执行|源", Texts(chinese));
-                    var japanese = Switch(chinese, "日本語ToolStripMenuItem");
-                    Assert.Equal("実行|同期元", Texts(japanese));
-                    japanese.Invoke(new Action(japanese.Dispose));
-                });
-            }
-            finally
-            {
-                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null;
-                Ui.Run(() => Thread.CurrentThread.CurrentUICulture = new CultureInfo("ja-JP"));
-            }
+                    Ui.Click(english, "configue");
+                    Form form = english.OwnedForms[0];
+                    Ui.Click(form, "cancel");
+                    Ui.Get<TextBox>(english, "src").Text = Path.Combine(dir, "src");
+                    Ui.Get<TextBox>(english, "dst").Text = Path.Combine(dir, "dst");
+                    return "|" + form.Text + "|" + Ui.Sync(english, DialogResult.Yes)[1];
+                }));
+                var chinese = Switch(english, "简体中文ToolStripMenuItem");
+                texts += "|" + Texts(chinese);
+                var japanese = Switch(chinese, "日本語ToolStripMenuItem");
+                texts += "|" + Texts(japanese);
+                japanese.Invoke(new Action(japanese.Close));
+                return texts;
+            }, root);
+            Assert.Equal("Run|Source|Settings|Finished.|执行|源|実行|同期元", seen);
+            Assert.True(File.Exists(Path.Combine(root, "dst", "album", "a.m4a")));
         }
 
         [Fact]
