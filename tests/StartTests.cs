@@ -35,5 +35,24 @@ namespace AudioSync.Tests
             })));
             Assert.Equal("/music|/player|/hires|False|True|3|.mp3|44100|/c encoder\\qaac64.exe -V 127 ", seen);
         }
+
+        [Fact]
+        public void OptionsNotSetBeforeARestartKeepTheirDefaults()
+        {
+            String home = Ui.NewDir();
+            Ui.Start(home, (window, _) => (String)window.Invoke(new Func<String>(() =>
+            {
+                Ui.Get<TextBox>(window, "src").Text = "/music";
+                window.Close();
+                return "";
+            })));
+            String seen = Ui.Start(home, (window, _) => (String)window.Invoke(new Func<String>(() =>
+            {
+                String values = String.Join("|", Ui.Get<TextBox>(window, "src").Text, AudioSync.InFlac, AudioSync.optextension, AudioSync.qaaccmd);
+                window.Close();
+                return values;
+            })));
+            Assert.Equal("/music|True|.m4a|/c encoder\\qaac64.exe -V 127 ", seen);
+        }
     }
 }
