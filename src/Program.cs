@@ -1077,22 +1077,33 @@ namespace AudioSync
         /// <summary>
         /// The downloaded text, trimmed of white space and line breaks, is compared with
         /// Application.ProductVersion as a plain string. Any difference leads to the download
-        /// prompt. The download runs off the UI thread, and the code after await runs on it again.
+        /// prompt. The download runs off the UI thread, and the code after await runs on it again;
+        /// a failed download is reported there with msgbox_error.
         /// </summary>
         private async void 新バージョンの確認ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             progressBar1.Style = ProgressBarStyle.Marquee;
             progressBar1.MarqueeAnimationSpeed = 1;
             string newversion = "";
-            await Task.Run(() =>
+            try
             {
-                System.Net.WebClient webClient = new System.Net.WebClient();
-                Stream getstream = webClient.OpenRead(Settings.Default.update_url);
-                StreamReader reader = new StreamReader(getstream);
-                newversion = reader.ReadToEnd();
-                getstream.Close();
-                webClient.Dispose();
-            });
+                await Task.Run(() =>
+                {
+                    using (System.Net.WebClient webClient = new System.Net.WebClient())
+                    using (Stream getstream = webClient.OpenRead(Settings.Default.update_url))
+                    using (StreamReader reader = new StreamReader(getstream))
+                    {
+                        newversion = reader.ReadToEnd();
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                progressBar1.Style = ProgressBarStyle.Continuous;
+                progressBar1.MarqueeAnimationSpeed = 0;
+                MessageBox.Show(Resources.msgbox_error + ex.Message);
+                return;
+            }
             if (Application.ProductVersion != newversion.Trim())
             {
                 progressBar1.Style = ProgressBarStyle.Continuous;
@@ -1313,7 +1324,7 @@ namespace AudioSync
                 {
                     arr[1] = update_src2hires[i];
                     ListViewItem itm = new ListViewItem(arr);
-                    itm.ImageIndex = 0;
+                    itm.ImageIndex = 1;
                     itm.SubItems[1].ForeColor = Color.Blue;
                     itm.UseItemStyleForSubItems = false;
                     listview_hires.Items.Add(itm);
@@ -1469,7 +1480,7 @@ namespace AudioSync
                             p.Start();
                             p.WaitForExit();
                             p.Dispose();
-                            current++;
+                            Interlocked.Increment(ref current);
                             progress.Report(current);
                         });
                     });

@@ -113,6 +113,11 @@ namespace AudioSync.Tests
                         Ui.WaitFor(() => seen.Count == 1);
                         Assert.Equal(message, seen[0]);
                     }
+                    server.Stop();
+                    var failed = Ui.Answer(f => DialogResult.OK);
+                    Ui.Click(window, "新バージョンの確認ToolStripMenuItem");
+                    Ui.WaitFor(() => failed.Count == 1, 30);
+                    Assert.StartsWith(Resources.msgbox_error, failed[0]);
                 });
                 Settings.Default.Reload();
             }
