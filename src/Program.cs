@@ -1495,7 +1495,7 @@ namespace AudioSync
                     progressBar1.UseWaitCursor = false;
                     System.Media.SystemSounds.Hand.Play();
                     TaskbarManager.Instance.SetProgressState(TaskbarProgressBarState.Error);
-                    System.Windows.Forms.MessageBox.Show(Resources.msgbox_error + ex.Message.ToString());
+                    System.Windows.Forms.MessageBox.Show(Resources.msgbox_error + ex.Message);
                 }
                 // Both outcomes reset all state so the next plan starts from empty lists.
                 current = 0;
@@ -1558,7 +1558,7 @@ namespace AudioSync
         {
             if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
             {
-                hires_src.Text = folderBrowserDialog1.SelectedPath.ToString();
+                hires_src.Text = folderBrowserDialog1.SelectedPath;
             }
         }
 
@@ -1566,7 +1566,7 @@ namespace AudioSync
         {
             if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
             {
-                dst.Text = folderBrowserDialog1.SelectedPath.ToString();
+                dst.Text = folderBrowserDialog1.SelectedPath;
             }
         }
 
@@ -1576,7 +1576,7 @@ namespace AudioSync
         {
             if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
             {
-                src.Text = folderBrowserDialog1.SelectedPath.ToString();
+                src.Text = folderBrowserDialog1.SelectedPath;
             }
         }
 
