@@ -1233,7 +1233,6 @@ namespace AudioSync
                 // Column 0 stays empty and carries only the icon; the path goes in column 1. The
                 // item takes its strings when it is constructed, so arr is reused for every row.
                 // Image indices follow imageList1: 0 add, 1 update, 2 remove, 3 warning.
-                ListViewItem lvi = new ListViewItem();
                 string[] arr = new string[2];
                 for (int i = 0; i < copy_src2dst.Count; i++)
                 {
@@ -1624,7 +1623,6 @@ namespace AudioSync
             listview_dst.BeginUpdate();
             try
             {
-                ListViewItem lvi = new ListViewItem();
                 string[] arr = new string[2];
                 for (int i = 0; i < copy_src2dst.Count; i++)
                 {
