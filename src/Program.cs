@@ -143,21 +143,21 @@ namespace AudioSync
         /// Walks the folders under the output tree. A folder is embedded only if it holds at least
         /// one .flac and the folder at the same relative place in the input tree holds Folder.jpg.
         /// </summary>
-        private void embedcompareflac(string inputforlder, string outputforlder)
+        private void embedcompareflac(string inputfolder, string outputfolder)
         {
             //埋め込みのオーデォィオディレクトリが無い場合、スキップさせる
-            string[] dstDirs = Directory.GetDirectories(outputforlder, "*", SearchOption.AllDirectories);
+            string[] dstDirs = Directory.GetDirectories(outputfolder, "*", SearchOption.AllDirectories);
             foreach (string dstd in dstDirs)
             {
                 var dstfiles = Directory.EnumerateFiles(dstd, "*.flac");
                 bool dstfileExists = dstfiles.Any();
                 if (dstfileExists)
                 {
-                    var covers = Directory.EnumerateFiles(dstd.ReplaceFirst(outputforlder, inputforlder), "Folder.jpg");
+                    var covers = Directory.EnumerateFiles(dstd.ReplaceFirst(outputfolder, inputfolder), "Folder.jpg");
                     bool coversExists = covers.Any();
                     if (coversExists)
                     {
-                        embedflac(dstd.ReplaceFirst(outputforlder, inputforlder), dstd);
+                        embedflac(dstd.ReplaceFirst(outputfolder, inputfolder), dstd);
                     }
                 }
             }
@@ -170,14 +170,13 @@ namespace AudioSync
         /// </summary>
         private void embedflac(String coverfolder, String flacfolder)
         {
-            // With "&", cmd runs the import after the removal whether or not the removal
-            // succeeded.
-            string arg2 = "&";
-            string arg3 = encoderpath + "metaflac.exe --remove --block-type=PICTURE --dont-use-padding " + Path.Combine(flacfolder, "*.flac").WQuotes();  //カバーアート削除用コマンド作成
-            string arg1 = "encoder\\metaflac.exe --import-picture-from=" + Path.Combine(coverfolder, "Folder.jpg").WQuotes() + " " + Path.Combine(flacfolder, "*.flac").WQuotes();  //カバーアート挿入コマンド作成
+            string removepicture = encoderpath + "metaflac.exe --remove --block-type=PICTURE --dont-use-padding " + Path.Combine(flacfolder, "*.flac").WQuotes();  //カバーアート削除用コマンド作成
+            string importpicture = "encoder\\metaflac.exe --import-picture-from=" + Path.Combine(coverfolder, "Folder.jpg").WQuotes() + " " + Path.Combine(flacfolder, "*.flac").WQuotes();  //カバーアート挿入コマンド作成
             Process p = new Process();
             p.StartInfo.FileName = "cmd.exe";
-            p.StartInfo.Arguments = arg3 + arg2 + arg1;
+            // With "&", cmd runs the import after the removal whether or not the removal
+            // succeeded.
+            p.StartInfo.Arguments = removepicture + "&" + importpicture;
             p.StartInfo.UseShellExecute = false;
             p.StartInfo.CreateNoWindow = true;
             p.Start();
@@ -226,8 +225,8 @@ namespace AudioSync
         /// </summary>
         private void Mp3TransCommandAdd(String sourcefile, String dstmp3)
         {
-            string arg2 = "/c encoder\\ffmpeg.exe -i ";
-            TransCmd.Add(arg2 + sourcefile.WQuotes() + " -codec:a libmp3lame -b:a 320k " + dstmp3.WQuotes()); //変換用コマンド追加
+            string ffmpegcmd = "/c encoder\\ffmpeg.exe -i ";
+            TransCmd.Add(ffmpegcmd + sourcefile.WQuotes() + " -codec:a libmp3lame -b:a 320k " + dstmp3.WQuotes()); //変換用コマンド追加
         }
         /// <summary>
         /// Resamples with the SoX resampler at 28-bit precision to freq_limit. Example: freq_limit
@@ -235,16 +234,16 @@ namespace AudioSync
         /// </summary>
         private void ResampleMp3TransCommandAdd(String sourcefile, String dstmp3)
         {
-            string arg2 = "/c encoder\\ffmpeg.exe -i ";
-            TransCmd.Add(arg2 + sourcefile.WQuotes() + " -af aresample=resampler=soxr:precision=28:osr=" + freq_limit + " -codec:a libmp3lame -b:a 320k " + dstmp3.WQuotes()); //変換用コマンド追加
+            string ffmpegcmd = "/c encoder\\ffmpeg.exe -i ";
+            TransCmd.Add(ffmpegcmd + sourcefile.WQuotes() + " -af aresample=resampler=soxr:precision=28:osr=" + freq_limit + " -codec:a libmp3lame -b:a 320k " + dstmp3.WQuotes()); //変換用コマンド追加
         }
         /// <summary>
         /// ffmpeg picks the output format from the target extension. This is used for .wv input.
         /// </summary>
         private void FLACTransCommandAdd(String sourcefile, String dstflac)
         {
-            string arg2 = "/c encoder\\ffmpeg.exe -i ";
-            TransCmd.Add(arg2 + sourcefile.WQuotes() + " " + dstflac.WQuotes()); //変換用コマンド追加
+            string ffmpegcmd = "/c encoder\\ffmpeg.exe -i ";
+            TransCmd.Add(ffmpegcmd + sourcefile.WQuotes() + " " + dstflac.WQuotes()); //変換用コマンド追加
         }
         /// <summary>
         /// With bit_limit 16, both the output sample format (s16) and the rate are forced. Any
@@ -253,14 +252,14 @@ namespace AudioSync
         /// </summary>
         private void ResampleFLACTransCommandAdd(String sourcefile, String dstflac)
         {
-            string arg2 = "/c encoder\\ffmpeg.exe -i ";
+            string ffmpegcmd = "/c encoder\\ffmpeg.exe -i ";
             if (bit_limit == 16)
             {
-                TransCmd.Add(arg2 + sourcefile.WQuotes() + " -af aresample=resampler=soxr:precision=28:osf=s16:osr=" + freq_limit + " " + dstflac.WQuotes()); //変換用コマンド追加
+                TransCmd.Add(ffmpegcmd + sourcefile.WQuotes() + " -af aresample=resampler=soxr:precision=28:osf=s16:osr=" + freq_limit + " " + dstflac.WQuotes()); //変換用コマンド追加
             }
             else
             {
-                TransCmd.Add(arg2 + sourcefile.WQuotes() + " -af aresample=resampler=soxr:precision=28:osr=" + freq_limit + " " + dstflac.WQuotes()); //変換用コマンド追加
+                TransCmd.Add(ffmpegcmd + sourcefile.WQuotes() + " -af aresample=resampler=soxr:precision=28:osr=" + freq_limit + " " + dstflac.WQuotes()); //変換用コマンド追加
             }
         }
 
@@ -304,9 +303,9 @@ namespace AudioSync
         private static bool over_HR_LTD(String flac_path)
         {
             FlacParser parser = new FlacParser();
-            SharpFlac.DataModel.FlacMetaData push = parser.ReadMetadata(flac_path);
-            uint bitdepth = push.StreamInfo.BitsPerSample;
-            uint freq = push.StreamInfo.SampleRate;
+            SharpFlac.DataModel.FlacMetaData metadata = parser.ReadMetadata(flac_path);
+            uint bitdepth = metadata.StreamInfo.BitsPerSample;
+            uint freq = metadata.StreamInfo.SampleRate;
             return (bitdepth > bit_limit || freq > freq_limit);
         }
         /// <summary>
@@ -316,8 +315,8 @@ namespace AudioSync
         private static bool over_Freq_LTD(String flac_path)
         {
             FlacParser parser = new FlacParser();
-            SharpFlac.DataModel.FlacMetaData push = parser.ReadMetadata(flac_path);
-            uint freq = push.StreamInfo.SampleRate;
+            SharpFlac.DataModel.FlacMetaData metadata = parser.ReadMetadata(flac_path);
+            uint freq = metadata.StreamInfo.SampleRate;
             return (freq > freq_limit);
         }
         /// <summary>
